@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public partial class GameCharacters : MonoBehaviour {
+
+    public static GameCharacters instance;
+    public int[] cardxLevel;
+
+    void Awake () {
+		// The first copy persists across scenes and later copies destroy themselves, so instance
+		// always keeps the original.
+		if(instance == null)
+        {
+            instance = this;
+            DontDestroyOnLoad(this);
+        }
+        else
+        {
+            Destroy(gameObject);
+        }
+	}
+}
