@@ -57,6 +57,10 @@ public partial class Achievement : MonoBehaviour
     public Image FillBar;
     public Text MissionNumberText;
     public RewardBox _Rewardbox;
+    public Color normalColor;
+    public Color highlightColor;
+    public GameObject ClaimBtn;
+    public GameObject tick;
     void OnEnable()
     {
         UpdateAchievement();

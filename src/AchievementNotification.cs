@@ -6,6 +6,7 @@ public partial class AchievementNotification : MonoBehaviour
     public Text notificationText;
 
     public int TotalAchievements;
+    public GameObject AchievementBox;
     int i = 0;
     int completed = 0;
     /// <summary>

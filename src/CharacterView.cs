@@ -31,6 +31,12 @@ public partial class CharacterView : MonoBehaviour
     public Image DmgFillBar;
     public Image RangeFillBar;
     public Image SpeedFillBar;
+    public GameObject Hint;
+    public GameObject BuyBtn;
+    public GameObject Loading;
+    public GameObject CardUnlocked;
+    public GameObject InsufficentCoins;
+    public GameObject[] Characters;
     int index;
     void Awake()
     {

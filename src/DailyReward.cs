@@ -11,6 +11,9 @@ public partial class DailyReward : MonoBehaviour
     Sprite sp;
     public int rewardCount = 1;
     public Sprite spCash;
+    public GameObject xlock;
+    public GameObject hint;
+    public GameObject tickmark;
     public RewardType _rewardtype;
     public enum RewardType
     {

@@ -10,6 +10,8 @@ public partial class DailyRewardManager : MonoBehaviour
     public Text TimeRemainingText;
     public DailyReward[] _dailyRewards;
     public RewardBox _Rewardbox;
+    public GameObject ClaimBtn;
+    public GameObject reaminigTime;
     // Start is called before the first frame update
     void Start()
     {

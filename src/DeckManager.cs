@@ -9,6 +9,8 @@ public partial class DeckManager : MonoBehaviour
     public Card[] cards;
     public int ID;
     public Text AvgCostText;
+    public GameObject[] changeBtns;
+    public GameObject[] selectBtns;
 
     void OnEnable()
     {

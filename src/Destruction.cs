@@ -5,6 +5,7 @@ using UnityEngine.SceneManagement;
 
 public partial class Destruction : MonoBehaviour {
     private bool destroying;
+    public ParticleSystem Smoke;
     void Start()
     {
         if (!destroying)

@@ -4,6 +4,7 @@ public partial class GameCharacters : MonoBehaviour {
 
     public static GameCharacters instance;
     public int[] cardxLevel;
+    public GameObject[] PlayerCharacters;
 
     void Awake () {
 		// The first copy persists across scenes and later copies destroy themselves, so instance

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public partial class UpdateAniMManager : MonoBehaviour
 {
+    public GameObject[] Lock;
+    public GameObject AniIntable;
 
     /// <summary>
     /// Reads the unlock keys once on start, so an unlock made later in this scene is not shown

@@ -2,6 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public partial class UpdateAniManager : MonoBehaviour {
+    public GameObject[] Lock;
+    public GameObject[] AniIntable;
 
     private void Start() {
 
