@@ -41,8 +41,8 @@ namespace UnityEngine
                 k.gameObject = copy;
                 if (k is MonoBehaviour m) m.awoken = m.started = false;
                 copy.components.Add(k);
-                if (k is MonoBehaviour w && copy.activeInHierarchy) Engine.Wake(w);
             }
+            if (copy.activeInHierarchy) foreach (var m in copy.GetComponents<MonoBehaviour>()) Engine.Wake(m);
             return copy;
         }
     }
@@ -131,7 +131,7 @@ namespace UnityEngine
             public float until;
         }
 
-        public const float frameTime = 0.02f;
+        const float frameTime = 0.02f;
         /// <summary>Lays out scene n: creates its objects and sets their fields.</summary>
         public static Action<int> LayOut;
         public static readonly List<GameObject> objects = new List<GameObject>();

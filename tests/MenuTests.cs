@@ -133,7 +133,7 @@ public class MenuTests
         Assert.Equal("1/2", Text("CharacterView.RemainingCardsText"));
         Assert.Equal("0", Text("CharacterView.coinText"));
         Assert.True(Shown("CharacterView.Characters0"));
-        Assert.False(Hint());
+        Assert.False(Shown("CharacterView.Hint"));
 
         Menu.Click("CharacterView NextCard");
         Assert.Equal("弓手", Text("CharacterView.CardNameText"));
@@ -147,14 +147,12 @@ public class MenuTests
         Assert.True(Shown("CharacterView.Characters1"));
     }
 
-    static bool Hint() => Shown("CharacterView.Hint");
-
     [Fact]
     public void CharacterView_StopsAtTheEndsSellsOnlyIdsAbove7AndHintsWhenEnough()
     {
         PlayerPrefs.SetInt("CardsFound0", 2);
         Menu.Open();
-        Assert.True(Hint());
+        Assert.True(Shown("CharacterView.Hint"));
         Menu.Click("CharacterView PreCard");
         Assert.Equal("骑士", Text("CharacterView.CardNameText"));
 
