@@ -158,7 +158,7 @@ namespace UnityEngine
             for (int i = 0; i < Math.Round(seconds / frameTime); i++) Frame();
         }
 
-        public static void Frame()
+        static void Frame()
         {
             frame++;
             foreach (var m in Live()) if (!m.started && Alive(m)) { m.started = true; Send(m, "Start"); }
