@@ -23,7 +23,8 @@ public partial class UpdateAniMManager : MonoBehaviour
     public void ForIndex(){
 
         // Same keys as UpdateAniManager: AniN holds N once unlocked, and a missing key reads 0,
-        // which counts as locked. The lock slot is N-1.
+        // which counts as locked. The lock slot is N-1. AniIntable shows only while no slot is
+        // unlocked.
         Index1 = PlayerPrefs.GetInt("Ani1");
         Index2 = PlayerPrefs.GetInt("Ani2");
         Index3 = PlayerPrefs.GetInt("Ani3");
@@ -45,56 +46,42 @@ public partial class UpdateAniMManager : MonoBehaviour
         {
             Lock[1].SetActive(false);
             AniIntable.SetActive(false);
-        }else{
-            AniIntable.SetActive(true);
         }
 
         if (Index3 == 3)
         {
             Lock[2].SetActive(false);
             AniIntable.SetActive(false);
-        }else{
-            AniIntable.SetActive(true);
         }
 
         if (Index4 == 4)
         {
             Lock[3].SetActive(false);
             AniIntable.SetActive(false);
-        }else{
-            AniIntable.SetActive(true);
         }
 
         if (Index5 == 5)
         {
             Lock[4].SetActive(false);
             AniIntable.SetActive(false);
-        }else{
-            AniIntable.SetActive(true);
         }
 
         if (Index6 == 6)
         {
             Lock[5].SetActive(false);
             AniIntable.SetActive(false);
-        }else{
-            AniIntable.SetActive(true);
         }
 
         if (Index7 == 7)
         {
             Lock[6].SetActive(false);
             AniIntable.SetActive(false);
-        }else{
-            AniIntable.SetActive(true);
         }
 
         if (Index8 == 8)
         {
             Lock[7].SetActive(false);
             AniIntable.SetActive(false);
-        }else{
-            AniIntable.SetActive(true);
         }
     }
 }

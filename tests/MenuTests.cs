@@ -326,6 +326,6 @@ public class MenuTests
         Assert.False(Shown("UpdateAniMManager.Lock0"));
         Assert.True(Shown("UpdateAniMManager.Lock1"));
         Assert.False(Shown("UpdateAniMManager.Lock2"));
-        Assert.True(Shown("UpdateAniMManager.AniIntable"));
+        Assert.False(Shown("UpdateAniMManager.AniIntable"));
     }
 }
