@@ -144,8 +144,8 @@ public partial class CharacterView : MonoBehaviour
         SpeedText.text = "" + cards[Id].mstat.movSpeed;
         SpeedFillBar.fillAmount = cards[Id].mstat.movSpeed / 3f;
         CostText.text = "" + cards[Id].mstat.price;
-        // Earlier fillBar coroutines are not stopped, so fast switching can run several on the
-        // same bar.
+        // Stops the earlier card's fillBar, so it can't keep raising the shared bar.
+        StopAllCoroutines();
         StartCoroutine(fillBar(Id));
     }
     IEnumerator fillBar(int id)

@@ -114,6 +114,7 @@ namespace UnityEngine
     {
         internal bool awoken, started;
         public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public void StopAllCoroutines() => Engine.StopCoroutines(this);
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -195,7 +196,7 @@ namespace UnityEngine
         internal static void Activate(GameObject g, bool on)
         {
             foreach (var m in g.GetComponents<MonoBehaviour>())
-                if (on) Wake(m); else routines.RemoveAll(r => r.owner == m);
+                if (on) Wake(m); else StopCoroutines(m);
             foreach (var t in g.transform.children.ToList())
                 if (t.gameObject.activeSelf) Activate(t.gameObject, on);
         }
@@ -224,6 +225,8 @@ namespace UnityEngine
             routines.Add(r);
             Step(r);
         }
+
+        internal static void StopCoroutines(MonoBehaviour owner) => routines.RemoveAll(r => r.owner == owner);
 
         static void Resume(Func<Routine, bool> due)
         {
