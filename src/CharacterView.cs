@@ -166,12 +166,12 @@ public partial class CharacterView : MonoBehaviour
         {
             Hint.SetActive(true);
         }
-        // Climbs 0.01 per frame, so a full bar takes about 100 frames.
+        // Climbs 0.01 per frame and rests 0.5 s at each fifth of the bar.
         while (FillBar.fillAmount < fillAmount)
         {
             FillBar.fillAmount += 0.01f;
             yield return new WaitForEndOfFrame();
-            if (FillBar.fillAmount / 0.2f == 0)
+            if (Mathf.Round(FillBar.fillAmount * 100) % 20 == 0)
             {
                 yield return new WaitForSeconds(0.5f);
 

@@ -281,6 +281,7 @@ namespace UnityEngine
         public static int Clamp(int value, int min, int max) => Math.Clamp(value, min, max);
         public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
         public static float Abs(float f) => Math.Abs(f);
+        public static float Round(float f) => MathF.Round(f);
     }
 
     /// <summary>A named blank placeholder: there is no art here.</summary>
