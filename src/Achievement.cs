@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class Achievement : MonoBehaviour
+public class Achievement : MonoBehaviour
 {
     public enum AchievementType
     {

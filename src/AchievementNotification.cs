@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class AchievementNotification : MonoBehaviour
+public class AchievementNotification : MonoBehaviour
 {
     public Text notificationText;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public partial class CharacterView : MonoBehaviour
+public class CharacterView : MonoBehaviour
 {
 
     /// <summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class DailyReward : MonoBehaviour
+public class DailyReward : MonoBehaviour
 {
     public Text rewardText;
     public Text dayText;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 
-public partial class DailyRewardManager : MonoBehaviour
+public class DailyRewardManager : MonoBehaviour
 {
     public int lastReward = -1;
     public int availableReward = -1;

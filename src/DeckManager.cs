@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class DeckManager : MonoBehaviour
+public class DeckManager : MonoBehaviour
 {
     public Card[] Deck_cards;
     public Card[] cards;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public partial class Destruction : MonoBehaviour {
+public class Destruction : MonoBehaviour {
     private bool destroying;
     public ParticleSystem Smoke;
     void Start()

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class GameCharacters : MonoBehaviour {
+public class GameCharacters : MonoBehaviour {
 
     public static GameCharacters instance;
     public int[] cardxLevel;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class UpdateAniMManager : MonoBehaviour
+public class UpdateAniMManager : MonoBehaviour
 {
     public GameObject[] Lock;
     public GameObject AniIntable;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class UpdateAniManager : MonoBehaviour {
+public class UpdateAniManager : MonoBehaviour {
     public GameObject[] Lock;
     public GameObject[] AniIntable;
 
