@@ -7,7 +7,7 @@ public class AchievementNotification : MonoBehaviour
 
     public int TotalAchievements;
     public GameObject AchievementBox;
-    int i = 0;
+    int steps = 0;
     int completed = 0;
     /// <summary>
     /// Counts fixed steps and recounts only on every fifth one, so PlayerPrefs is read less often
@@ -15,17 +15,16 @@ public class AchievementNotification : MonoBehaviour
     /// </summary>
     private void FixedUpdate()
     {
-        i++;
-        if (i > 4)
+        steps++;
+        if (steps > 4)
         {
-            i = 0;
+            steps = 0;
             CheckUpgrade();
         }
     }
     void CheckUpgrade()
     {
         completed = 0;
-        // This loop variable shadows the step counter field, leaving it untouched.
         for (int i = 0; i < TotalAchievements; i++)
         {
             if (PlayerPrefs.GetInt("Achievement" + i, 0) > 0)

@@ -151,18 +151,18 @@ public class CharacterView : MonoBehaviour
     IEnumerator fillBar(int id)
     {
         // Cards found defaults to 1 when nothing is saved yet.
-        float valfloat = PlayerPrefs.GetInt("CardsFound" + cards[id].mstat.id, 1);
+        float cardsFound = PlayerPrefs.GetInt("CardsFound" + cards[id].mstat.id, 1);
         // Level 1 reads cardxLevel[0]; levels past the table reuse its last entry.
         CardsNeeded = GameCharacters.instance.cardxLevel[Mathf.Clamp(cards[id].mstat.level - 1, 0, GameCharacters.instance.cardxLevel.Length - 1)];
         Debug.Log(CardsNeeded);
-        RemainingCardsText.text = valfloat + "/" + "" + CardsNeeded;
+        RemainingCardsText.text = cardsFound + "/" + "" + CardsNeeded;
         // Computed before the locked check, so a locked card's bar still fills to its found count.
-        float fillAmount = Mathf.Clamp(valfloat / CardsNeeded, 0, 1);
+        float fillAmount = Mathf.Clamp(cardsFound / CardsNeeded, 0, 1);
         if (cards[id].locked)
         {
-            valfloat = 0;
+            cardsFound = 0;
         }
-        if (valfloat >= CardsNeeded)
+        if (cardsFound >= CardsNeeded)
         {
             Hint.SetActive(true);
         }
@@ -192,15 +192,15 @@ public class CharacterView : MonoBehaviour
         BGM.instance.BtnClickSFX();
         print(cards[Id].mstat.price);
         // Same formula as the shown price: price 3 costs 1200 coins.
-        int val = cards[Id].mstat.price * 400;
-        print(val);
-        if (PlayerPrefs.GetInt("Coins", 0) >= val)
+        int cost = cards[Id].mstat.price * 400;
+        print(cost);
+        if (PlayerPrefs.GetInt("Coins", 0) >= cost)
         {
             print(cards[Id].mstat.id);
             print(PlayerPrefs.GetInt("uCard" + cards[Id].mstat.id, 1));
             // Coins are deducted and the unlock flag written together, then saved at once so a
             // quit cannot lose one without the other.
-            PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins", 0) - val);
+            PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins", 0) - cost);
             PlayerPrefs.SetInt("uCard" + cards[Id].mstat.id, 1);
             PlayerPrefs.Save();
             cards[Id].UpdateInfo();

@@ -85,17 +85,16 @@ public class DailyRewardManager : MonoBehaviour
             }
             else if (days < 1)
             {
-                var val = time.TotalSeconds;
-                // Counts down the rest of 24 hours; 90000 s elapsed... only under a day reaches
-                // here, e.g. 3600 s left shows 01 时 00 分 00 秒.
-                val = 86400 - Mathf.Abs((float)val);
+                var seconds = time.TotalSeconds;
+                // Counts down the rest of 24 hours, e.g. 3600 s left shows 01 时 00 分 00 秒.
+                seconds = 86400 - Mathf.Abs((float)seconds);
 
 
-                int HH = (int)val / 3600;
-                val = val - (HH * 3600);
-                int MM = (int)(val / 60);
-                val = val - (MM * 60);
-                int SS = (int)(val % 60);
+                int HH = (int)seconds / 3600;
+                seconds = seconds - (HH * 3600);
+                int MM = (int)(seconds / 60);
+                seconds = seconds - (MM * 60);
+                int SS = (int)(seconds % 60);
                 TimeRemainingText.text = "" + HH.ToString("00") + " 时 " + MM.ToString("00") + " 分 " + SS.ToString("00") + " 秒 ";
                 return false;
             }

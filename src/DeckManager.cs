@@ -61,9 +61,9 @@ public class DeckManager : MonoBehaviour
         if (ID < 0)
             return;
 
-        foreach (var i2 in cards)
+        foreach (var item in cards)
         {
-            i2.GetComponent<Button>().enabled = false;
+            item.GetComponent<Button>().enabled = false;
         }
 
 
