@@ -106,7 +106,7 @@ public class Achievement : MonoBehaviour
                 rewardImage.sprite = xpImg;
                 break;
             case RewardType.card:
-                rewardnameText.text = "" + GameCharacters.instance.PlayerCharacters[rewardId].GetComponent<Stats>().Name;
+                rewardnameText.text = GameCharacters.instance.PlayerCharacters[rewardId].GetComponent<Stats>().Name;
                 rewardImage.sprite = GameCharacters.instance.PlayerCharacters[rewardId].GetComponent<Stats>().avatar;
                 break;
             case RewardType.coins:
@@ -119,7 +119,7 @@ public class Achievement : MonoBehaviour
         // counts are clamped, so the text never exceeds max / max and the bar never targets past
         // 1.
         currentAchievment = Mathf.Clamp(PlayerPrefs.GetInt(AchievementVariable, 0), 0, maxAchievements);
-        RewardText.text = "+" + rewardCount + "";
+        RewardText.text = "+" + rewardCount;
 
         RemainingText.text = currentAchievment + " / " + maxAchievements;
 
@@ -149,7 +149,7 @@ public class Achievement : MonoBehaviour
         FillBar.fillAmount = 0;
         // Example: 3 of 10 gives 0.3, reached in 30 steps of 0.01 spaced 0.02 s apart, about 0.6
         // s.
-        float t = ((float)currentAchievment / (float)maxAchievements);
+        float t = (float)currentAchievment / maxAchievements;
         Debug.Log("" + Achievmentid + " : " + t);
 
         while (FillBar.fillAmount < t)

@@ -34,7 +34,7 @@ public class CharacterBtn : MonoBehaviour
         // Both price labels always show the same value.
         PriceText.text = PriceText2.text = "" + price;
         avatar.sprite = sp;
-        NameText.text = "" + _mstat.Name;
+        NameText.text = _mstat.Name;
         HealthText.text = "" + _mstat.health;
         RangeText.text = "" + _mstat.range;
         SpeedText.text = "" + _mstat.movSpeed;

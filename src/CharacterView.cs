@@ -37,7 +37,6 @@ public class CharacterView : MonoBehaviour
     public GameObject CardUnlocked;
     public GameObject InsufficentCoins;
     public GameObject[] Characters;
-    int index;
     void Awake()
     {
 
@@ -83,7 +82,7 @@ public class CharacterView : MonoBehaviour
         Id = Mathf.Clamp(Id, 0, cards.Length - 1);
         // Divides by Length, not Length - 1, so the last card never puts the scrollbar at 1; with
         // 5 cards, Id 4 gives 0.8.
-        sc.value = (float)Id / (float)cards.Length;
+        sc.value = (float)Id / cards.Length;
         UpdateInfo();
         BGM.instance.BtnClickSFX();
     }
@@ -91,7 +90,7 @@ public class CharacterView : MonoBehaviour
     {
         Id--;
         Id = Mathf.Clamp(Id, 0, cards.Length - 1);
-        sc.value = (float)Id / (float)cards.Length;
+        sc.value = (float)Id / cards.Length;
 
         UpdateInfo();
         BGM.instance.BtnClickSFX();
@@ -122,7 +121,7 @@ public class CharacterView : MonoBehaviour
         else
         {
             BuyBtn.SetActive(false);
-            priceText.text = "" + 0;
+            priceText.text = "0";
         }
 
         foreach (GameObject g in Characters)
@@ -155,7 +154,7 @@ public class CharacterView : MonoBehaviour
         // Level 1 reads cardxLevel[0]; levels past the table reuse its last entry.
         CardsNeeded = GameCharacters.instance.cardxLevel[Mathf.Clamp(cards[id].mstat.level - 1, 0, GameCharacters.instance.cardxLevel.Length - 1)];
         Debug.Log(CardsNeeded);
-        RemainingCardsText.text = cardsFound + "/" + "" + CardsNeeded;
+        RemainingCardsText.text = cardsFound + "/" + CardsNeeded;
         // Computed before the locked check, so a locked card's bar still fills to its found count.
         float fillAmount = Mathf.Clamp(cardsFound / CardsNeeded, 0, 1);
         if (cards[id].locked)

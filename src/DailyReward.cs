@@ -8,7 +8,6 @@ public class DailyReward : MonoBehaviour
     public Image avatarImg;
     public int rewardId;
     public int id;
-    Sprite sp;
     public int rewardCount = 1;
     public Sprite spCash;
     public GameObject xlock;

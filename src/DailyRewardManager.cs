@@ -95,7 +95,7 @@ public class DailyRewardManager : MonoBehaviour
                 int MM = (int)(seconds / 60);
                 seconds = seconds - (MM * 60);
                 int SS = (int)(seconds % 60);
-                TimeRemainingText.text = "" + HH.ToString("00") + " 时 " + MM.ToString("00") + " 分 " + SS.ToString("00") + " 秒 ";
+                TimeRemainingText.text = HH.ToString("00") + " 时 " + MM.ToString("00") + " 分 " + SS.ToString("00") + " 秒 ";
                 return false;
             }
             else

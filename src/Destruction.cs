@@ -18,7 +18,7 @@ public class Destruction : MonoBehaviour {
         if (Smoke)
         {
             // The smoke is not parented, so it stays where the tower started and outlives it.
-            var ps = Instantiate(Smoke.gameObject, transform.position, Quaternion.identity);
+            Instantiate(Smoke.gameObject, transform.position, Quaternion.identity);
         }
 
         // From y = 0 this takes 40 steps of 0.5, about 8 seconds.
