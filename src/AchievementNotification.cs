@@ -19,10 +19,10 @@ public class AchievementNotification : MonoBehaviour
         if (steps > 4)
         {
             steps = 0;
-            CheckUpgrade();
+            CountCompleted();
         }
     }
-    void CheckUpgrade()
+    void CountCompleted()
     {
         completed = 0;
         for (int i = 0; i < TotalAchievements; i++)
